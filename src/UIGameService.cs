@@ -1,0 +1,46 @@
+using UnityEngine;
+
+public class UIGameService : UIBase {
+	override public void Initialize() {
+		if (Application.platform == RuntimePlatform.Android) {
+			transform.FindChild("LbTitle").GetComponent<UILabel>().text = "Google Play Game Service";
+
+			UI2DSprite spriteLB = transform.FindChild("BtLeaderboards/Icon").GetComponent<UI2DSprite>();
+			spriteLB.sprite2D = Resources.Load<Sprite>("google_leaderboard");
+			spriteLB.MakePixelPerfect();
+			UI2DSprite spriteAChe= transform.FindChild("BtAchievements/Icon").GetComponent<UI2DSprite>();
+			spriteAChe.sprite2D = Resources.Load<Sprite>("google_acheivement");
+			spriteAChe.MakePixelPerfect();
+		}
+		else {
+			transform.FindChild("LbTitle").GetComponent<UILabel>().text = "Game Center";
+
+			UI2DSprite spriteLB = transform.FindChild("BtLeaderboards/Icon").GetComponent<UI2DSprite>();
+			spriteLB.sprite2D = Resources.Load<Sprite>("gamecenter_leaderboard");
+			spriteLB.MakePixelPerfect();
+			UI2DSprite spriteAChe= transform.FindChild("BtAchievements/Icon").GetComponent<UI2DSprite>();
+			spriteAChe.sprite2D = Resources.Load<Sprite>("gamecenter_acheievement");
+			spriteAChe.MakePixelPerfect();
+		}
+		
+		m_isInitialized = true;
+	}
+
+	public void Open() {
+		checkInitialize();
+
+		gameObject.SetActive(true);
+	}
+	
+	override public void Close() {
+		gameObject.SetActive(false);
+	}
+
+	public void OnClickBtLeaderboard() {
+		PelbeLor.Library.Unity.TMonoSingleton<PelbeLor.GameServiceManager>.Instance.ShowLeaderBoardsUI();
+	}
+
+	public void OnClickBtAcheievement() {
+		PelbeLor.Library.Unity.TMonoSingleton<PelbeLor.GameServiceManager>.Instance.ShowAchivmentsUI();
+	}
+}
