@@ -1,0 +1,5 @@
+public interface IUI {
+	int GetDepth();
+
+	bool OnBackPressed();
+}
