@@ -80,13 +80,24 @@ public static class Program
 			Thread.Sleep(1000 / 60);
 	}
 
-	// A click reaches only a button that is active and enabled on a panel that is shown.
+	// A click reaches only a button that is active and enabled on a panel that is shown, and on top.
 	static void Click(Transform button)
 	{
 		UIButton bt = null == button ? null : button.GetComponent<UIButton>();
+		UIBase panel = null;
 		for (Transform t = button; null != bt && null != t; t = t.parent)
-			if (false == t.gameObject.activeSelf || null != t.GetComponent<UIBase>() && false == t.GetComponent<UIBase>().IsActive())
+		{
+			panel = t.GetComponent<UIBase>() ?? panel;
+			if (false == t.gameObject.activeSelf || null != t.GetComponent<UIBase>() && false == panel.IsActive())
 				bt = null;
+		}
+		Transform root = GameObject.Find("UI Root").transform;
+		for (int i = 0; null != bt && i < root.childCount; i++)
+		{
+			UIBase other = root.GetChild(i).GetComponent<UIBase>();
+			if (other.gameObject.activeSelf && other.IsActive() && other.GetDepth() > panel.GetDepth())
+				bt = null;
+		}
 		if (null == bt || false == bt.isEnabled)
 			Console.WriteLine("(no such button shown)");
 		else

@@ -36,6 +36,10 @@ public class UIGameService : UIBase {
 		gameObject.SetActive(false);
 	}
 
+	public override int GetDepth() {
+		return 2;
+	}
+
 	public void OnClickBtLeaderboard() {
 		PelbeLor.Library.Unity.TMonoSingleton<PelbeLor.GameServiceManager>.Instance.ShowLeaderBoardsUI();
 	}

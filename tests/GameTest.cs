@@ -149,6 +149,9 @@ public class GameTest
 	public void BackKeyGoesToThePanelsElseTheExitDialog()
 	{
 		Start();
+		Run("click UITitle/BtGameService");
+		Assert.DoesNotContain("[UIGameService]", Run("click UITitle/BtPlay", "back"));
+		PassTime(0.25f);
 		Assert.Contains("[UIExit] BtExit BtResume", Run("back"));
 		PassTime(0.25f);
 		Assert.DoesNotContain("[UIExit]", Run("back"));
@@ -210,6 +213,7 @@ public class GameTest
 		SPASAdManager ads = SPASAdManager.Instance;
 		ads.ShowAdMobInterstisial();
 		Assert.Contains("AdMob: interstitial loaded", Log);
+		UnityEngine.Random.seed = 1;
 		ads.ShowAdMobInterstisial();
 		ads.ShowAdMobInterstisial();
 		UnityEngine.Random.seed = 0;
