@@ -22,7 +22,7 @@ namespace UnionAssets.FLE
 
 		public void dispatch(string eventName, object data = null)
 		{
-			var e = new CEvent { name = eventName, data = data, dispatcher = this };
+			var e = new CEvent { data = data, dispatcher = this };
 			foreach (var listener in m_listeners.Where(x => eventName == x.Key).ToList())
 			{
 				if (listener.Value is EventHandlerFunction)
@@ -36,7 +36,6 @@ namespace UnionAssets.FLE
 
 public class CEvent
 {
-	public string name;
 	public object data;
 	public EventDispatcher dispatcher;
 }

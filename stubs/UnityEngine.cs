@@ -35,7 +35,6 @@ namespace UnityEngine
 		public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
 		public override bool Equals(object o) { return o is Vector3 && this == (Vector3)o; }
 		public override int GetHashCode() { return (x, y, z).GetHashCode(); }
-		public override string ToString() { return "(" + x.ToString("0.00") + ", " + y.ToString("0.00") + ")"; }
 		internal Vector3 Turn(float degrees)
 		{
 			double a = degrees * Math.PI / 180;
@@ -43,7 +42,7 @@ namespace UnityEngine
 		}
 	}
 
-	public struct Quaternion { public float x, y, z, w; }
+	public struct Quaternion { }
 
 	public struct Color
 	{
