@@ -7,22 +7,22 @@ public class GameMain : MonoBehaviour {
 	void Awake() {
 		Camera.main.orthographicSize = Camera.main.orthographicSize / (Screen.width / ((float)Screen.height * 0.5633803f));
 
-		TMonoSingleton<UserManager>.Create();
-		TMonoSingleton<UIManager>.Create();
-		TMonoSingleton<GameManager>.Create();
-		TMonoSingleton<SoundManager>.Create();
+		UserManager.Create();
+		UIManager.Create();
+		GameManager.Create();
+		SoundManager.Create();
 
-		TMonoSingleton<SPASAdManager>.Instance.ShowChartBoostInterstiscial();
-		TMonoSingleton<SPASAdManager>.Instance.ShowAdMobBanner(TextAnchor.LowerCenter);
-		TMonoSingleton<SystemManager>.Instance.SetOnApplicationPauseCallback(new BoolCallback(OnPause));
+		SPASAdManager.Instance.ShowChartBoostInterstiscial();
+		SPASAdManager.Instance.ShowAdMobBanner(TextAnchor.LowerCenter);
+		SystemManager.Instance.SetOnApplicationPauseCallback(new BoolCallback(OnPause));
 
-		TMonoSingleton<SPASAdManager>.Instance.IsNoTouchAdsEnable = true;
-		TMonoSingleton<TouchManager>.Instance.isTouchEnabled = true;
+		SPASAdManager.Instance.IsNoTouchAdsEnable = true;
+		TouchManager.Instance.isTouchEnabled = true;
 	}
 
 	public void OnPause(bool isPause) {
 		if (false == isPause) {
-			TMonoSingleton<SPASAdManager>.Instance.ShowAdMobInterstisial(true);
+			SPASAdManager.Instance.ShowAdMobInterstisial(true);
 		}
 	}
 }

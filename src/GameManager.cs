@@ -97,9 +97,9 @@ public class GameManager : TMonoSingleton<GameManager> {
 	private void ready() {
 		m_stageObject = Instantiate(Resources.Load<GameObject>(m_kStagePrefabPath + m_currentStage)) as GameObject;
 
-		TMonoSingleton<UIManager>.Instance.UIGame.Open();
+		UIManager.Instance.UIGame.Open();
 
-		TMonoSingleton<RecordManager>.Instance.StartRecord();
+		RecordManager.Instance.StartRecord();
 	}
 
 	private void play() {
@@ -107,30 +107,30 @@ public class GameManager : TMonoSingleton<GameManager> {
 		m_speed = m_kDefaultSpeed;
 		m_isStop = false;
 
-		TMonoSingleton<TouchManager>.Instance.isTouchEnabled = true;
+		TouchManager.Instance.isTouchEnabled = true;
 	}
 
 	public void StartStage(int stage) {
-		if (stage > TMonoSingleton<UserManager>.Instance.LastClearStage()) {
-			TMonoSingleton<UserManager>.Instance.IncreaseAttempts();
+		if (stage > UserManager.Instance.LastClearStage()) {
+			UserManager.Instance.IncreaseAttempts();
 		}
 
 		playStage(stage);
 	}
 
 	private void playStage(int stage) {
-		TMonoSingleton<UIManager>.Instance.UIFade.DoFadeInOut(new Color(252 / 255.0f, 246 / 255.0f, 234 / 255.0f), 0.25f, new VoidCallback(ready), 0.25f, new VoidCallback(play), 1.0f, "Level " + stage.ToString());	
+		UIManager.Instance.UIFade.DoFadeInOut(new Color(252 / 255.0f, 246 / 255.0f, 234 / 255.0f), 0.25f, new VoidCallback(ready), 0.25f, new VoidCallback(play), 1.0f, "Level " + stage.ToString());	
 
 		m_currentStage = stage;
 	}
 
 	public void Restart() {
-		TMonoSingleton<UIManager>.Instance.UIFade.DoFadeInOut(Color.white, 0.25f, new VoidCallback((restart)), 0.25f, new VoidCallback(play), 0,string.Empty);	
+		UIManager.Instance.UIFade.DoFadeInOut(Color.white, 0.25f, new VoidCallback((restart)), 0.25f, new VoidCallback(play), 0,string.Empty);	
 	}
 
 	private void restart() {
-		if (m_currentStage > TMonoSingleton<UserManager>.Instance.LastClearStage()) {
-			TMonoSingleton<UserManager>.Instance.IncreaseAttempts();
+		if (m_currentStage > UserManager.Instance.LastClearStage()) {
+			UserManager.Instance.IncreaseAttempts();
 		}
 
 		ready();
@@ -139,49 +139,49 @@ public class GameManager : TMonoSingleton<GameManager> {
 	public void Failed() {
 		Destroy(m_stageObject);
 
-		TMonoSingleton<SoundManager>.Instance.PlayFx(SoundFxType.kFx4);
+		SoundManager.Instance.PlayFx(SoundFxType.kFx4);
 		ChangeState(State.kResult);
 
 		Restart();
 
-		TMonoSingleton<RecordManager>.Instance.FinishRecord();
-		TMonoSingleton<SPASAdManager>.Instance.ShowAdMobInterstisial(false);
+		RecordManager.Instance.FinishRecord();
+		SPASAdManager.Instance.ShowAdMobInterstisial(false);
 	}
 
 	public void Clear() {
-		TMonoSingleton<UserManager>.Instance.ClearStage(m_currentStage);
+		UserManager.Instance.ClearStage(m_currentStage);
 
-		TMonoSingleton<SoundManager>.Instance.PlayFx(SoundFxType.kFx2);
+		SoundManager.Instance.PlayFx(SoundFxType.kFx2);
 
 		ChangeState(State.kResult);
 
-		TMonoSingleton<UIManager>.Instance.UIFade.DoFadeInOut(new Color(252 / 255.0f, 246 / 255.0f, 234 / 255.0f), 0.25f, new VoidCallback(clear), 0.25f, null, 0);	
+		UIManager.Instance.UIFade.DoFadeInOut(new Color(252 / 255.0f, 246 / 255.0f, 234 / 255.0f), 0.25f, new VoidCallback(clear), 0.25f, null, 0);	
 
-		TMonoSingleton<RecordManager>.Instance.FinishRecord();
+		RecordManager.Instance.FinishRecord();
 	}
 
 	public void clear() {
 		Destroy(m_stageObject);
 
-		TMonoSingleton<UIManager>.Instance.UIGame.Close();
-		TMonoSingleton<UIManager>.Instance.UIClear.Open();
+		UIManager.Instance.UIGame.Close();
+		UIManager.Instance.UIClear.Open();
 
 		if (m_currentStage % 5 == 0) {
-			if (TMonoSingleton<SPASAdManager>.Instance.IsUnityAdsReady("rewardedVideoZone")) {
-				TMonoSingleton<SPASAdManager>.Instance.ShowUnityAds("rewardedVideoZone", null);
+			if (SPASAdManager.Instance.IsUnityAdsReady("rewardedVideoZone")) {
+				SPASAdManager.Instance.ShowUnityAds("rewardedVideoZone", null);
 			} else {
-				TMonoSingleton<SPASAdManager>.Instance.ShowAdMobInterstisial(true);
+				SPASAdManager.Instance.ShowAdMobInterstisial(true);
 			}
 		}
 	}
 
 	public void PlayNextLevel() {
-		if (m_currentStage == TMonoSingleton<UserManager>.Instance.LastClearStage()) {
-			TMonoSingleton<UserManager>.Instance.IncreaseAttempts();
+		if (m_currentStage == UserManager.Instance.LastClearStage()) {
+			UserManager.Instance.IncreaseAttempts();
 		}
 
 		if (m_currentStage + 1 > LogicConstants.kMaxStage) {
-			TMonoSingleton<UIManager>.Instance.UIStage.Open();
+			UIManager.Instance.UIStage.Open();
 			return;
 		}
 
@@ -197,19 +197,19 @@ public class GameManager : TMonoSingleton<GameManager> {
 			Destroy(m_stageObject);
 
 			ChangeState(State.kResult);
-			TMonoSingleton<UIManager>.Instance.UIGame.Close();
-			TMonoSingleton<UIManager>.Instance.UIStage.Open();
+			UIManager.Instance.UIGame.Close();
+			UIManager.Instance.UIStage.Open();
 
-			TMonoSingleton<RecordManager>.Instance.FinishRecord();
+			RecordManager.Instance.FinishRecord();
 		} else {
-			TMonoSingleton<UIManager>.Instance.UIClear.Close();
-			TMonoSingleton<UIManager>.Instance.UIStage.Open();
+			UIManager.Instance.UIClear.Close();
+			UIManager.Instance.UIStage.Open();
 		}
 	}
 
 	public void Pause() {
 		ChangeState(State.kPause);
-		TMonoSingleton<UIManager>.Instance.UIPause.Open();
+		UIManager.Instance.UIPause.Open();
 	}
 
 	public void Resume() {

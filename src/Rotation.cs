@@ -26,7 +26,7 @@ public class Rotation : MonoBehaviour {
 	}
 	
 	void Update () {
-		if (PelbeLor.Library.Unity.TMonoSingleton<GameManager>.Instance.GetState() != GameManager.State.kGame)
+		if (GameManager.Instance.GetState() != GameManager.State.kGame)
 			return;
 
 		if (m_isDelay) {

@@ -19,7 +19,7 @@ public class Shadow : MonoBehaviour {
 		transform.localScale = new Vector3(m_startScale.x * rate, m_startScale.y * rate);
 
 		Vector3 pos = transform.position;
-		pos.y -= PelbeLor.Library.Unity.TMonoSingleton<GameManager>.Instance.GetSpeed();
+		pos.y -= GameManager.Instance.GetSpeed();
 		transform.position = pos;
 
 		if (m_updateTime > m_liveTime) {

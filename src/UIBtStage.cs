@@ -1,4 +1,5 @@
 using UnityEngine;
+using PelbeLor;
 
 public class UIBtStage : MonoBehaviour {
 	int m_stage;
@@ -13,9 +14,9 @@ public class UIBtStage : MonoBehaviour {
 	}
 
 	public void OnClickBt() {
-		PelbeLor.Library.Unity.TMonoSingleton<PelbeLor.SPASAdManager>.Instance.IsNoTouchAdsEnable = false;
-		PelbeLor.Library.Unity.TMonoSingleton<SoundManager>.Instance.PlayFx(SoundFxType.kFx3);
-		PelbeLor.Library.Unity.TMonoSingleton<UIManager>.Instance.UIStage.Close();
-		PelbeLor.Library.Unity.TMonoSingleton<GameManager>.Instance.StartStage(m_stage);
+		SPASAdManager.Instance.IsNoTouchAdsEnable = false;
+		SoundManager.Instance.PlayFx(SoundFxType.kFx3);
+		UIManager.Instance.UIStage.Close();
+		GameManager.Instance.StartStage(m_stage);
 	}
 }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using PelbeLor;
 
 public class UIClear : UIBase {
 	UILabel m_lbTitle;
@@ -23,12 +24,12 @@ public class UIClear : UIBase {
 	}
 
 	public void UpdateStatus() {
-		m_lbTitle.text = "Level " + PelbeLor.Library.Unity.TMonoSingleton<GameManager>.Instance.GetCurrentStage() + " Cleared!";
+		m_lbTitle.text = "Level " + GameManager.Instance.GetCurrentStage() + " Cleared!";
 	}
 
 	public override bool OnBackPressed() {
 		if (IsActive()) {
-			PelbeLor.Library.Unity.TMonoSingleton<UIManager>.Instance.UIPause.Open();
+			UIManager.Instance.UIPause.Open();
 			return true;
 		}
 		
@@ -36,16 +37,16 @@ public class UIClear : UIBase {
 	}
 
 	public void OnClickBtShare() {
-		PelbeLor.Library.Unity.TMonoSingleton<PelbeLor.RecordManager>.Instance.ShowView(m_lbTitle.text, PelbeLor.Library.Unity.TMonoSingleton<GameManager>.Instance.GetCurrentStage());
+		RecordManager.Instance.ShowView(m_lbTitle.text, GameManager.Instance.GetCurrentStage());
 	}
 
 	public void OnClickBtReplay() {
-		PelbeLor.Library.Unity.TMonoSingleton<GameManager>.Instance.Replay();
+		GameManager.Instance.Replay();
 		Close();
 	}
 
 	public void OnClickBtPlay() {
-		PelbeLor.Library.Unity.TMonoSingleton<GameManager>.Instance.PlayNextLevel();
+		GameManager.Instance.PlayNextLevel();
 		Close();
 	}
 }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using PelbeLor;
 
 public class UIExit : UIBase {
 	override public void Initialize() {
@@ -10,14 +11,14 @@ public class UIExit : UIBase {
 
 		gameObject.SetActive(true);
 
-		PelbeLor.Library.Unity.TMonoSingleton<PelbeLor.SPASAdManager>.Instance.ShowAdMobMiddleBanner();
-		PelbeLor.Library.Unity.TMonoSingleton<PelbeLor.SystemManager>.Instance.Pause();
+		SPASAdManager.Instance.ShowAdMobMiddleBanner();
+		SystemManager.Instance.Pause();
 	}
 	
 	override public void Close() {
 		gameObject.SetActive(false);
-		PelbeLor.Library.Unity.TMonoSingleton<PelbeLor.SPASAdManager>.Instance.HideAdMobMiddleBanner();
-		PelbeLor.Library.Unity.TMonoSingleton<PelbeLor.SystemManager>.Instance.Resume();
+		SPASAdManager.Instance.HideAdMobMiddleBanner();
+		SystemManager.Instance.Resume();
 	}
 
 	public override int GetDepth() {

@@ -21,12 +21,12 @@ public class UIGame : UIBase {
 	}
 
 	public void UpdateStatus() {
-		m_lbTotalAttempts.text = "Total Attempts : " + PelbeLor.Library.Unity.TMonoSingleton<UserManager>.Instance.TotalAttemtps;
-		m_lbTotalAttempts.gameObject.SetActive((PelbeLor.Library.Unity.TMonoSingleton<GameManager>.Instance.GetCurrentStage() > PelbeLor.Library.Unity.TMonoSingleton<UserManager>.Instance.LastClearStage()));
+		m_lbTotalAttempts.text = "Total Attempts : " + UserManager.Instance.TotalAttemtps;
+		m_lbTotalAttempts.gameObject.SetActive((GameManager.Instance.GetCurrentStage() > UserManager.Instance.LastClearStage()));
 	}
 
 	public void OnClickBtPause() {
-		PelbeLor.Library.Unity.TMonoSingleton<GameManager>.Instance.Pause();
+		GameManager.Instance.Pause();
 	}
 
 	public override bool OnBackPressed() {

@@ -1,4 +1,5 @@
 using UnityEngine;
+using PelbeLor;
 
 public class UIGameService : UIBase {
 	override public void Initialize() {
@@ -41,10 +42,10 @@ public class UIGameService : UIBase {
 	}
 
 	public void OnClickBtLeaderboard() {
-		PelbeLor.Library.Unity.TMonoSingleton<PelbeLor.GameServiceManager>.Instance.ShowLeaderBoardsUI();
+		GameServiceManager.Instance.ShowLeaderBoardsUI();
 	}
 
 	public void OnClickBtAcheievement() {
-		PelbeLor.Library.Unity.TMonoSingleton<PelbeLor.GameServiceManager>.Instance.ShowAchivmentsUI();
+		GameServiceManager.Instance.ShowAchivmentsUI();
 	}
 }

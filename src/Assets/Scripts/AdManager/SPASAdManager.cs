@@ -91,12 +91,12 @@ namespace PelbeLor
                 return;
             }
 
-            DateTime lastTouchTime = Library.Unity.TMonoSingleton<TouchManager>.Instance.LastTouchTime;
+            DateTime lastTouchTime = TouchManager.Instance.LastTouchTime;
             if(lastTouchTime.AddSeconds(m_kNoTouchAdsTime) <= DateTime.UtcNow)
             {
-                if(Library.Unity.TMonoSingleton<SPASAdManager>.Instance.IsUnityAdsReady())
+                if(SPASAdManager.Instance.IsUnityAdsReady())
                 {
-                    Library.Unity.TMonoSingleton<SPASAdManager>.Instance.ShowUnityAds(
+                    SPASAdManager.Instance.ShowUnityAds(
                         zone : "defaultVideoAndPictureZone",
                         option : new ShowOptions{   pause = true,
                                                     resultCallback = result =>
@@ -106,10 +106,10 @@ namespace PelbeLor
                 }
                 else
                 {
-                    Library.Unity.TMonoSingleton<SPASAdManager>.Instance.ShowAdMobInterstisial(true);
+                    SPASAdManager.Instance.ShowAdMobInterstisial(true);
                 }
 
-                Library.Unity.TMonoSingleton<TouchManager>.Instance.UpdateLastTouchTime();
+                TouchManager.Instance.UpdateLastTouchTime();
             }
         }
 #endregion
@@ -288,7 +288,7 @@ namespace PelbeLor
             m_isInterstitalLoaded = false;
             LoadAdMobInterstitial();
 
-            Library.Unity.TMonoSingleton<TouchManager>.Instance.UpdateLastTouchTime();
+            TouchManager.Instance.UpdateLastTouchTime();
         }
         
         public void LoadAdMobInterstitial()
@@ -366,7 +366,7 @@ namespace PelbeLor
 
         private void didCloseInterstitial(CBLocation location)
         {
-            Library.Unity.TMonoSingleton<TouchManager>.Instance.UpdateLastTouchTime();
+            TouchManager.Instance.UpdateLastTouchTime();
         }
         
         public void ShowChartBoostInterstiscial()

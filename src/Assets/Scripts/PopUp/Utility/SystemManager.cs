@@ -58,7 +58,7 @@ namespace PelbeLor
             {
                 if(delayTime <= DateTime.UtcNow && Input.GetKey(KeyCode.Escape))
                 {
-                    if(false == Library.Unity.TMonoSingleton<SPASAdManager>.Instance.OnBackPressed())
+                    if(false == SPASAdManager.Instance.OnBackPressed())
                     {
                         if(null != m_onBackPressCallback)
                         {

@@ -80,7 +80,7 @@ namespace PelbeLor
         {
             m_lastTouchTime = DateTime.UtcNow;
 
-            Library.Unity.TMonoSingleton<SystemManager>.Instance.SetOnBackPressCallback(UpdateLastTouchTime);
+            SystemManager.Instance.SetOnBackPressCallback(UpdateLastTouchTime);
         }
 
         public void UpdateLastTouchTime()
@@ -218,12 +218,12 @@ namespace PelbeLor
     #region Unity API
         void OnEnable ()
         {
-            Library.Unity.TMonoSingleton<TouchManager>.Instance.AddTouchObject(this);
+            TouchManager.Instance.AddTouchObject(this);
         }
         
         void OnDisable ()
         {
-            Library.Unity.TMonoSingleton<TouchManager>.Instance.RemoveTouchObject(this);
+            TouchManager.Instance.RemoveTouchObject(this);
         }
 
         void OnApplicationQuit()
