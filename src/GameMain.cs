@@ -12,7 +12,7 @@ public class GameMain : MonoBehaviour {
 		GameManager.Create();
 		SoundManager.Create();
 
-		SPASAdManager.Instance.ShowChartBoostInterstiscial();
+		SPASAdManager.Instance.ShowChartBoostInterstitial();
 		SPASAdManager.Instance.ShowAdMobBanner(TextAnchor.LowerCenter);
 		SystemManager.Instance.SetOnApplicationPauseCallback(new BoolCallback(OnPause));
 
@@ -22,7 +22,7 @@ public class GameMain : MonoBehaviour {
 
 	public void OnPause(bool isPause) {
 		if (false == isPause) {
-			SPASAdManager.Instance.ShowAdMobInterstisial(true);
+			SPASAdManager.Instance.ShowAdMobInterstitial(true);
 		}
 	}
 }

@@ -145,7 +145,7 @@ public class GameManager : TMonoSingleton<GameManager> {
 		Restart();
 
 		RecordManager.Instance.FinishRecord();
-		SPASAdManager.Instance.ShowAdMobInterstisial(false);
+		SPASAdManager.Instance.ShowAdMobInterstitial(false);
 	}
 
 	public void Clear() {
@@ -170,7 +170,7 @@ public class GameManager : TMonoSingleton<GameManager> {
 			if (SPASAdManager.Instance.IsUnityAdsReady("rewardedVideoZone")) {
 				SPASAdManager.Instance.ShowUnityAds("rewardedVideoZone", null);
 			} else {
-				SPASAdManager.Instance.ShowAdMobInterstisial(true);
+				SPASAdManager.Instance.ShowAdMobInterstitial(true);
 			}
 		}
 	}

@@ -21,7 +21,7 @@ public class UIGame : UIBase {
 	}
 
 	public void UpdateStatus() {
-		m_lbTotalAttempts.text = "Total Attempts : " + UserManager.Instance.TotalAttemtps;
+		m_lbTotalAttempts.text = "Total Attempts : " + UserManager.Instance.TotalAttempts;
 		m_lbTotalAttempts.gameObject.SetActive((GameManager.Instance.GetCurrentStage() > UserManager.Instance.LastClearStage()));
 	}
 

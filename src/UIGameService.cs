@@ -9,9 +9,9 @@ public class UIGameService : UIBase {
 			UI2DSprite spriteLB = transform.FindChild("BtLeaderboards/Icon").GetComponent<UI2DSprite>();
 			spriteLB.sprite2D = Resources.Load<Sprite>("google_leaderboard");
 			spriteLB.MakePixelPerfect();
-			UI2DSprite spriteAChe= transform.FindChild("BtAchievements/Icon").GetComponent<UI2DSprite>();
-			spriteAChe.sprite2D = Resources.Load<Sprite>("google_acheivement");
-			spriteAChe.MakePixelPerfect();
+			UI2DSprite spriteAchievement= transform.FindChild("BtAchievements/Icon").GetComponent<UI2DSprite>();
+			spriteAchievement.sprite2D = Resources.Load<Sprite>("google_acheivement");
+			spriteAchievement.MakePixelPerfect();
 		}
 		else {
 			transform.FindChild("LbTitle").GetComponent<UILabel>().text = "Game Center";
@@ -19,9 +19,9 @@ public class UIGameService : UIBase {
 			UI2DSprite spriteLB = transform.FindChild("BtLeaderboards/Icon").GetComponent<UI2DSprite>();
 			spriteLB.sprite2D = Resources.Load<Sprite>("gamecenter_leaderboard");
 			spriteLB.MakePixelPerfect();
-			UI2DSprite spriteAChe= transform.FindChild("BtAchievements/Icon").GetComponent<UI2DSprite>();
-			spriteAChe.sprite2D = Resources.Load<Sprite>("gamecenter_acheievement");
-			spriteAChe.MakePixelPerfect();
+			UI2DSprite spriteAchievement= transform.FindChild("BtAchievements/Icon").GetComponent<UI2DSprite>();
+			spriteAchievement.sprite2D = Resources.Load<Sprite>("gamecenter_acheievement");
+			spriteAchievement.MakePixelPerfect();
 		}
 		
 		m_isInitialized = true;
@@ -46,6 +46,6 @@ public class UIGameService : UIBase {
 	}
 
 	public void OnClickBtAcheievement() {
-		GameServiceManager.Instance.ShowAchivmentsUI();
+		GameServiceManager.Instance.ShowAchievementsUI();
 	}
 }

@@ -181,7 +181,7 @@ public class GameTest
 		Run("click UITitle/BtPlay", "stage 1", "wait 5");
 		Engine.Clear();
 		Assert.Equal(1, UserManager.Instance.LastClearStage());
-		Assert.Equal(1, UserManager.Instance.TotalAttemtps);
+		Assert.Equal(1, UserManager.Instance.TotalAttempts);
 	}
 
 	[Fact]
@@ -211,22 +211,22 @@ public class GameTest
 	{
 		Program.LoadInit();
 		SPASAdManager ads = SPASAdManager.Instance;
-		ads.ShowAdMobInterstisial();
+		ads.ShowAdMobInterstitial();
 		Assert.Contains("AdMob: interstitial loaded", Log);
 		UnityEngine.Random.seed = 1;
-		ads.ShowAdMobInterstisial();
-		ads.ShowAdMobInterstisial();
+		ads.ShowAdMobInterstitial();
+		ads.ShowAdMobInterstitial();
 		UnityEngine.Random.seed = 0;
-		ads.ShowAdMobInterstisial();
+		ads.ShowAdMobInterstitial();
 		Assert.DoesNotContain("interstitial shown", Log);
 		UnityEngine.Random.seed = 1;
-		ads.ShowAdMobInterstisial();
+		ads.ShowAdMobInterstitial();
 		Assert.Contains("interstitial shown", Log);
 
 		ads.AdMobInterstiscialMinute = 1;
 		UnityEngine.Random.seed = 1;
 		for (int i = 0; i < 5; i++)
-			ads.ShowAdMobInterstisial();
+			ads.ShowAdMobInterstitial();
 		Assert.Equal(2, Log.Split("interstitial shown").Length);
 	}
 

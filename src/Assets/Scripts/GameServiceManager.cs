@@ -115,7 +115,7 @@ namespace PelbeLor {
 			SA_Singleton<UM_GameServiceManager>.instance.ShowLeaderBoardsUI();
 		}
 		
-		public void ShowAchivmentsUI() {
+		public void ShowAchievementsUI() {
 			CheckConnection();
 			SA_Singleton<UM_GameServiceManager>.instance.ShowAchievementsUI();
 		}

@@ -15,7 +15,7 @@ public class UserProperty
 
 public class UserManager : TMonoSingleton<UserManager> {
  
- public int TotalAttemtps
+ public int TotalAttempts
  {
   get {
    return m_userProperty.totalAttempts;

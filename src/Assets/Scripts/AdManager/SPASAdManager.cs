@@ -8,7 +8,7 @@ namespace PelbeLor
     public class SPASAdManager : Library.Unity.TMonoSingleton<SPASAdManager>
     {
 #region Constant
-        private const string m_lastAdMobInterstisialTimeKey = "LastAdmobInterstisialTimeAd";
+        private const string m_kLastAdMobInterstitialTimeKey = "LastAdmobInterstisialTimeAd";
 #endregion
     
 #region Variable
@@ -22,16 +22,16 @@ namespace PelbeLor
 
         public int AdMobInterstiscialMinute;
         
-        private int m_adMobInterstiscialRequestCount = 0;
+        private int m_adMobInterstitialRequestCount = 0;
         public int AdMobInterstiscialDelayCount = 4;
         
-        private DateTime m_lastAdMobInterstisialTime = new DateTime();
-        private bool m_isInterstitalLoaded = false;
+        private DateTime m_lastAdMobInterstitialTime = new DateTime();
+        private bool m_isInterstitialLoaded = false;
         
         private bool m_isNoTouchAdsEnable = false;
         private float m_kNoTouchAdsTime = 20.0f;
 
-        private float m_kAdmobIntersticialProb = 50.0f;
+        private float m_kAdMobInterstitialProb = 50.0f;
         
         private string m_rateUsAppId = string.Empty;
 #endregion
@@ -106,7 +106,7 @@ namespace PelbeLor
                 }
                 else
                 {
-                    SPASAdManager.Instance.ShowAdMobInterstisial(true);
+                    SPASAdManager.Instance.ShowAdMobInterstitial(true);
                 }
 
                 TouchManager.Instance.UpdateLastTouchTime();
@@ -117,14 +117,14 @@ namespace PelbeLor
 #region Public API
         public override void Initialize()
         {
-            if (PlayerPrefs.HasKey(m_lastAdMobInterstisialTimeKey))
+            if (PlayerPrefs.HasKey(m_kLastAdMobInterstitialTimeKey))
             {
-                m_lastAdMobInterstisialTime = Library.Utility.ConvertFromUnixTimestamp(PlayerPrefs.GetInt(m_lastAdMobInterstisialTimeKey));
+                m_lastAdMobInterstitialTime = Library.Utility.ConvertFromUnixTimestamp(PlayerPrefs.GetInt(m_kLastAdMobInterstitialTimeKey));
             }
             else
             {
-                m_lastAdMobInterstisialTime = DateTime.UtcNow.AddMinutes(-AdMobInterstiscialMinute);
-                PlayerPrefs.SetInt(m_lastAdMobInterstisialTimeKey, Library.Utility.ConvertToUnixTimestamp(m_lastAdMobInterstisialTime));
+                m_lastAdMobInterstitialTime = DateTime.UtcNow.AddMinutes(-AdMobInterstiscialMinute);
+                PlayerPrefs.SetInt(m_kLastAdMobInterstitialTimeKey, Library.Utility.ConvertToUnixTimestamp(m_lastAdMobInterstitialTime));
             }
         }
 
@@ -275,7 +275,7 @@ namespace PelbeLor
 #region Interstitial
         public void OnAdMobInterstitialLoaded()
         {
-            m_isInterstitalLoaded = true;
+            m_isInterstitialLoaded = true;
         }
 
         public void OnAdMobInterstitialLoadFailed()
@@ -285,7 +285,7 @@ namespace PelbeLor
         
         public void OnAdMobInterstitialClosed()
         {
-            m_isInterstitalLoaded = false;
+            m_isInterstitialLoaded = false;
             LoadAdMobInterstitial();
 
             TouchManager.Instance.UpdateLastTouchTime();
@@ -296,39 +296,39 @@ namespace PelbeLor
             UM_AdManager.instance.LoadInterstiticalAd();
         }
         
-        public void ShowAdMobInterstisial(bool isForce = false)
+        public void ShowAdMobInterstitial(bool isForce = false)
         {
             if(false == IsUseAdMob)
             {
                 return ;
             }
             
-            m_adMobInterstiscialRequestCount++;
+            m_adMobInterstitialRequestCount++;
 
             if(false == isForce)
             {
-                if(1 == m_adMobInterstiscialRequestCount)
+                if(1 == m_adMobInterstitialRequestCount)
                 {
                     LoadAdMobInterstitial();
                     return;
                 }
 
-                if(false == m_isInterstitalLoaded)
+                if(false == m_isInterstitialLoaded)
                 {
                     return ;
                 }
 
-                if(AdMobInterstiscialDelayCount > m_adMobInterstiscialRequestCount)
+                if(AdMobInterstiscialDelayCount > m_adMobInterstitialRequestCount)
                 {
                     return ;
                 }
 
-                if(AdMobInterstiscialMinute >= (DateTime.UtcNow - m_lastAdMobInterstisialTime).TotalMinutes)
+                if(AdMobInterstiscialMinute >= (DateTime.UtcNow - m_lastAdMobInterstitialTime).TotalMinutes)
                 {
                     return ;
                 }
 
-                if(m_kAdmobIntersticialProb < UnityEngine.Random.Range(0.0f, 100.0f))
+                if(m_kAdMobInterstitialProb < UnityEngine.Random.Range(0.0f, 100.0f))
                 {
                     return ;
                 }
@@ -337,7 +337,7 @@ namespace PelbeLor
             }
             else
             {
-                if(false == m_isInterstitalLoaded)
+                if(false == m_isInterstitialLoaded)
                 {
                     UM_AdManager.instance.StartInterstitialAd();
                 }
@@ -347,9 +347,9 @@ namespace PelbeLor
                 }
             }
             
-            m_lastAdMobInterstisialTime = DateTime.UtcNow;
-            PlayerPrefs.SetInt(m_lastAdMobInterstisialTimeKey, Library.Utility.ConvertToUnixTimestamp(m_lastAdMobInterstisialTime));
-            m_adMobInterstiscialRequestCount = 0;
+            m_lastAdMobInterstitialTime = DateTime.UtcNow;
+            PlayerPrefs.SetInt(m_kLastAdMobInterstitialTimeKey, Library.Utility.ConvertToUnixTimestamp(m_lastAdMobInterstitialTime));
+            m_adMobInterstitialRequestCount = 0;
         }
 #endregion
 #region ChartBoost
@@ -369,7 +369,7 @@ namespace PelbeLor
             TouchManager.Instance.UpdateLastTouchTime();
         }
         
-        public void ShowChartBoostInterstiscial()
+        public void ShowChartBoostInterstitial()
         {
             if(false == IsUseChartBoost)
             {
