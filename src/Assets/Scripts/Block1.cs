@@ -2,8 +2,8 @@ using UnityEngine;
 
 public class Block1 : MonoBehaviour {
 
-	const float m_targetHeight = 1136.0f;
-	const float m_targetWidth = 640.0f;
+	const float m_kTargetHeight = 1136.0f;
+	const float m_kTargetWidth = 640.0f;
 
 	public float m_speedX = 0.05f;
 
