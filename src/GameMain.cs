@@ -5,7 +5,7 @@ using PelbeLor.Library.Unity;
 
 public class GameMain : MonoBehaviour {
 	void Awake() {
-		Camera.main.orthographicSize = Camera.main.orthographicSize / (Screen.width / ((float)Screen.height * 0.5633803f));
+		Camera.main.orthographicSize = Camera.main.orthographicSize / (Screen.width / (Screen.height * 0.5633803f));
 
 		UserManager.Create();
 		UIManager.Create();

@@ -125,7 +125,7 @@ public class GameManager : TMonoSingleton<GameManager> {
 	}
 
 	public void Restart() {
-		UIManager.Instance.UIFade.DoFadeInOut(Color.white, 0.25f, new VoidCallback((restart)), 0.25f, new VoidCallback(play), 0,string.Empty);	
+		UIManager.Instance.UIFade.DoFadeInOut(Color.white, 0.25f, new VoidCallback(restart), 0.25f, new VoidCallback(play), 0,string.Empty);	
 	}
 
 	private void restart() {

@@ -22,7 +22,7 @@ public class UIGame : UIBase {
 
 	public void UpdateStatus() {
 		m_lbTotalAttempts.text = "Total Attempts : " + UserManager.Instance.TotalAttempts;
-		m_lbTotalAttempts.gameObject.SetActive((GameManager.Instance.GetCurrentStage() > UserManager.Instance.LastClearStage()));
+		m_lbTotalAttempts.gameObject.SetActive(GameManager.Instance.GetCurrentStage() > UserManager.Instance.LastClearStage());
 	}
 
 	public void OnClickBtPause() {

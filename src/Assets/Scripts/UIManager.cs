@@ -97,7 +97,7 @@ public class UIManager : TMonoSingleton<UIManager>
   m_uiList.Add(m_uiStage);
   
   m_uiFade = m_uiRoot.FindChild("UIFade").GetComponent<UIFade>();
-  m_uiList.Add(this.UIFade);
+  m_uiList.Add(m_uiFade);
   
   m_uiGame = m_uiRoot.FindChild("UIGame").GetComponent<UIGame>();
   m_uiList.Add(m_uiGame);

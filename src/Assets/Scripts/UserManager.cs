@@ -59,7 +59,7 @@ public class UserManager : TMonoSingleton<UserManager> {
  {
   var bin = BinaryUtil<UserProperty>.Serialize(property);
   
-  PlayerPrefs.SetString(key, PelbeLor.Library.Utility.BytesToBase64String(bin));
+  PlayerPrefs.SetString(key, Utility.BytesToBase64String(bin));
   
   PlayerPrefs.Save();
   
@@ -70,7 +70,7 @@ public class UserManager : TMonoSingleton<UserManager> {
  {
   if(PlayerPrefs.HasKey(m_kUserString))
   {
-   m_userProperty = BinaryUtil<UserProperty>.Deserialize( PelbeLor.Library.Utility.Base64StringToBytes(PlayerPrefs.GetString(m_kUserString)));
+   m_userProperty = BinaryUtil<UserProperty>.Deserialize( Utility.Base64StringToBytes(PlayerPrefs.GetString(m_kUserString)));
   }
   else
   {

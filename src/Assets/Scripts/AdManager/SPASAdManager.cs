@@ -78,7 +78,6 @@ namespace PelbeLor
             set
             {
                 m_isNoTouchAdsEnable = value;
-                return;
             }
         }
 #endregion

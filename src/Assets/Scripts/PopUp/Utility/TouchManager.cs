@@ -59,7 +59,6 @@ namespace PelbeLor
             set
             {
                 m_isTouchEnabled = value;
-                return;
             }
         }
     #endregion
