@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using PelbeLor;
-using PelbeLor.Library.Unity;
 
 public class GameMain : MonoBehaviour {
 	void Awake() {
